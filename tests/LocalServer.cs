@@ -75,13 +75,27 @@ namespace Tests
 
 		public static object Exec(string sql, params object[] values)
 		{
+			object[] row = Row(sql, values);
+			return row.Length > 0 ? row[0] : null;
+		}
+
+		// The first row of the first result, empty when there is none.
+		public static object[] Row(string sql, params object[] values)
+		{
 			using(MySqlConnection cnt = new MySqlConnection(ConfigurationManager.AppSettings[Key]))
 			using(MySqlCommand cmd = new MySqlCommand(sql, cnt))
 			{
 				foreach(object v in values)
 					cmd.Parameters.Add(new MySqlParameter{Value = v});
 				cnt.Open();
-				return cmd.ExecuteScalar();
+				using(MySqlDataReader reader = cmd.ExecuteReader())
+				{
+					if(!reader.Read())
+						return new object[0];
+					object[] row = new object[reader.FieldCount];
+					reader.GetValues(row);
+					return row;
+				}
 			}
 		}
 

@@ -40,12 +40,7 @@ namespace Tests
 
 		private static object[] Result(int urlId)
 		{
-			return new object[] {
-				Convert.ToInt32(TestDb.Exec("SELECT httpstatus FROM testurl WHERE url_id = ?", urlId)),
-				Convert.ToInt32(TestDb.Exec("SELECT webstatus FROM testurl WHERE url_id = ?", urlId)),
-				TestDb.Exec("SELECT ip FROM testurl WHERE url_id = ?", urlId),
-				Convert.ToBoolean(TestDb.Exec("SELECT redirected FROM testurl WHERE url_id = ?", urlId)),
-				TestDb.Exec("SELECT respuri FROM testurl WHERE url_id = ?", urlId) };
+			return TestDb.Row("SELECT httpstatus, webstatus, ip, redirected, respuri, modified FROM testurl WHERE url_id = ?", urlId);
 		}
 
 		[Fact]
@@ -63,12 +58,10 @@ namespace Tests
 			Assert.Equal("Successful end!", m_lastStatus);
 			Assert.Equal(4, m_states.FindAll(s => s == WorkerThread.ProgressState.progressState).Count);
 			Assert.Equal(4L, TestDb.Exec("SELECT COUNT(*) FROM testurl"));
-			Assert.Equal(new object[] {200, 0, "127.0.0.1", false, ""}, Result(ok));
-			Assert.Equal(new DateTime(2021, 6, 1, 10, 20, 30, DateTimeKind.Utc).ToLocalTime(), TestDb.Exec("SELECT modified FROM testurl WHERE url_id = ?", ok));
-			Assert.Equal(new object[] {404, 0, "127.0.0.1", false, ""}, Result(missing));
-			Assert.Equal(DBNull.Value, TestDb.Exec("SELECT modified FROM testurl WHERE url_id = ?", missing));
-			Assert.Equal(new object[] {200, 0, "127.0.0.1", true, m_server.Root + "ok"}, Result(moved));
-			Assert.Equal(new object[] {404, 2, "127.0.0.1", false, ""}, Result(refused));
+			Assert.Equal(new object[] {200m, 0m, "127.0.0.1", false, "", new DateTime(2021, 6, 1, 10, 20, 30, DateTimeKind.Utc).ToLocalTime()}, Result(ok));
+			Assert.Equal(new object[] {404m, 0m, "127.0.0.1", false, "", DBNull.Value}, Result(missing));
+			Assert.Equal(new object[] {200m, 0m, "127.0.0.1", true, m_server.Root + "ok", new DateTime(2021, 6, 1, 10, 20, 30, DateTimeKind.Utc).ToLocalTime()}, Result(moved));
+			Assert.Equal(new object[] {404m, 2m, "127.0.0.1", false, "", DBNull.Value}, Result(refused));
 		}
 
 		[Fact]
