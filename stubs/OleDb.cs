@@ -86,13 +86,17 @@ namespace System.Data.OleDb
 		}
 		public readonly OleDbParameterCollection Parameters = new OleDbParameterCollection();
 
-		// The ? markers take the values by position, in the order the parameters were added;
-		// a null value is stored as NULL.
+		// The ? markers take the values by position, in the order the parameters were added.
+		// As in OLE DB, a null value counts as unset and DBNull.Value stores NULL.
 		internal MySqlCommand Bind()
 		{
 			Inner.Parameters.Clear();
 			foreach(OleDbParameter p in Parameters)
-				Inner.Parameters.Add(new MySqlParameter{Value = p.Value ?? DBNull.Value});
+			{
+				if(p.Value == null)
+					throw new InvalidOperationException("Parameter " + p.ParameterName + " has no default value.");
+				Inner.Parameters.Add(new MySqlParameter{Value = p.Value});
+			}
 			return Inner;
 		}
 		public int ExecuteNonQuery()

@@ -121,7 +121,6 @@ namespace SimpTest
                     httpWebRequest.Proxy.Credentials = CredentialCache.DefaultCredentials;
 
                 HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                httpWebResponse.Close();
                 httpStatusCode = httpWebResponse.StatusCode;
                 // This is an assignment, not a comparison: bRedirected is set to whether the final
                 // address differs from the requested one, and only then is the final address
@@ -136,6 +135,7 @@ namespace SimpTest
                 }
                 catch
                 {                }
+                httpWebResponse.Close();
             }
             catch( WebException webExp )
             {
@@ -148,14 +148,16 @@ namespace SimpTest
                     if ( errResp != null )
                     {
                         httpStatusCode = errResp.StatusCode;
+                        errResp.Close();
                         bRespOK = true;
                     }
                 }
-                // With no usable response, the network status is returned through
-                // webExceptionStatus, and the return value stays at 404.
+                // With no usable response, a name that does not resolve is thrown on to Main; any
+                // other network status is returned through webExceptionStatus, and the return
+                // value stays at 404.
                 if ( ! bRespOK  )
                 {
-                    if ( webExceptionStatus == WebExceptionStatus.NameResolutionFailure )
+                    if ( webExp.Status == WebExceptionStatus.NameResolutionFailure )
                         throw webExp;
 
                     webExceptionStatus = webExp.Status;

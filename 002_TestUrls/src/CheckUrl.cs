@@ -41,7 +41,6 @@ namespace TestUrls
 
 					// Отправляем запрос и получаем ответ удаленного сервера
 					HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-					response.Close();
 
 					nResult = response.StatusCode;
 					// The assignment inside the test records whether redirects ended at a
@@ -55,6 +54,7 @@ namespace TestUrls
 					}
 					catch  {
 					}
+					response.Close();
 				}
 			}
 			catch(WebException we)  {
@@ -66,6 +66,7 @@ namespace TestUrls
 					HttpWebResponse webResponse = (HttpWebResponse)we.Response;
 					if (webResponse != null) {
 						nResult = webResponse.StatusCode;
+						webResponse.Close();
 						bExeption = true;
 					}
 				}

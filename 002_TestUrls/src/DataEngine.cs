@@ -177,11 +177,11 @@ namespace TestUrls
 				this.oleDbInsertCommand1.Parameters["time"].Value = time;
 				this.oleDbInsertCommand1.Parameters["httpstatus"].Value = httpstatus;
 				this.oleDbInsertCommand1.Parameters["webstatus"].Value = webstatus;
-				// DateTime.MinValue marks an unknown date and is not written as a date.
+				// DateTime.MinValue marks an unknown date and is stored as a database null.
 				if (modified != DateTime.MinValue)
 					this.oleDbInsertCommand1.Parameters["modified"].Value = modified;
 				else
-					this.oleDbInsertCommand1.Parameters["modified"].Value = null;
+					this.oleDbInsertCommand1.Parameters["modified"].Value = DBNull.Value;
 				this.oleDbInsertCommand1.Parameters["ip"].Value = IpList;
 				this.oleDbInsertCommand1.Parameters["redirected"].Value = redirected;
 				this.oleDbInsertCommand1.Parameters["respuri"].Value = respuri;

@@ -217,11 +217,11 @@ namespace TestUrls
 						SetWaitCursor(true);
 						m_threadProgress.IsBackground = true;
 						m_threadProgress.Start();
-						// Spins until the new thread reports alive, so the run counts as started
-						// before this method returns.
+						// Spins until the new thread has started, so the run counts as started
+						// before this method returns, even if it has already ended.
 						do
 						{
-						}while(m_threadProgress.IsAlive == false);
+						}while((m_threadProgress.ThreadState & ThreadState.Unstarted) != 0);
 						Thread.Sleep(1);
 						bRetVal =true;
 					}

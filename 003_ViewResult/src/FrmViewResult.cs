@@ -59,6 +59,7 @@ namespace ViewResult
 			} 
 			catch (Exception eSQL)
 			{
+				oleDbDaVfpSPData.SelectCommand.Connection.Close();
 				// Any load failure is only reported, and the form still opens with an empty grid.
 				MessageBox.Show(eSQL.Message);
 			} 
