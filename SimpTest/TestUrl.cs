@@ -34,18 +34,18 @@ namespace SimpTest
                 DateTime lastModified = DateTime.MinValue;
                 bool bRedirected = false;
                 string responseUri = string.Empty;
-                WebExceptionStatus webExceptionStatus = 0;
+                WebExceptionStatus webExceptionStatus = WebExceptionStatus.Success;
                 HttpStatusCode httpStatusCode = CheckUrl(strUrl, out lastModified, out bRedirected, out responseUri, out webExceptionStatus );
 
                 System.Console.WriteLine( "Url: " + strUrl );
                 if ( strIP != null && strIP.Length > 0 )
                     System.Console.WriteLine( "IP: {0}", strIP );
-                // A nonzero network status means no HTTP status was received, so only one of the
-                // two is printed. GetHashCode supplies the enum's numeric value.
-                if ( webExceptionStatus != 0 )
-                    System.Console.WriteLine( "WebExceptionStatus: ({0}) {1}", webExceptionStatus.GetHashCode(), webExceptionStatus.ToString() );
+                // A network status other than Success means no HTTP status was received, so only
+                // one of the two is printed.
+                if ( webExceptionStatus != WebExceptionStatus.Success )
+                    System.Console.WriteLine( "WebExceptionStatus: ({0}) {1}", (int)webExceptionStatus, webExceptionStatus.ToString() );
                 else
-                    System.Console.WriteLine( "HttpStatusCode: ({0}) {1}", httpStatusCode.GetHashCode(), httpStatusCode.ToString() );
+                    System.Console.WriteLine( "HttpStatusCode: ({0}) {1}", (int)httpStatusCode, httpStatusCode.ToString() );
                 if ( lastModified != DateTime.MinValue )
                     System.Console.WriteLine( "LastModified: {0}", lastModified.ToString() );
                 if ( bRedirected )
@@ -104,7 +104,7 @@ namespace SimpTest
             out WebExceptionStatus webExceptionStatus )
         {
             HttpStatusCode httpStatusCode = HttpStatusCode.NotFound; // 404
-            webExceptionStatus = 0;
+            webExceptionStatus = WebExceptionStatus.Success;
             bRedirected = false;
             lastModified = DateTime.MinValue;
             responseUri = string.Empty;
