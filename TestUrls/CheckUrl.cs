@@ -114,9 +114,7 @@ namespace TestUrls
 				try  {
 					host = Dns.Resolve(strUrlServ);
 				}
-				catch (Exception exc) {
-					string e = exc.Message;
-					e += "";
+				catch (Exception) {
 				}
 			}
 			return host;
