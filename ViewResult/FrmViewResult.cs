@@ -32,7 +32,7 @@ namespace ViewResult
 		private System.Windows.Forms.DataGridBoolColumn dataGridBoolColumn11_redirected;
 		private System.Windows.Forms.DataGridTextBoxColumn dataGridTextBoxColumn12_respurl;
 		private System.Windows.Forms.DataGridTextBoxColumn dataGridTextBoxColumn13_ips;
-		private System.Windows.Forms.DataGridTableStyle TableStyles;
+		private System.Windows.Forms.DataGridTableStyle dataGridTableStyle1;
 		/// <summary>
 		/// Required designer variable.
 		/// </summary>
@@ -96,7 +96,7 @@ namespace ViewResult
 			this.dataSetVfpSPData = new DataSetVfpSPData();
 			this.dataGrid1 = new System.Windows.Forms.DataGrid();
 			this.dataViewVfpSPData = new System.Data.DataView();
-			this.TableStyles = new System.Windows.Forms.DataGridTableStyle();
+			this.dataGridTableStyle1 = new System.Windows.Forms.DataGridTableStyle();
 			this.dataGridTextBoxColumn1_test_id = new System.Windows.Forms.DataGridTextBoxColumn();
 			this.dataGridTextBoxColumn2_url_id = new System.Windows.Forms.DataGridTextBoxColumn();
 			this.dataGridTextBoxColumn3_url = new System.Windows.Forms.DataGridTextBoxColumn();
@@ -145,7 +145,7 @@ namespace ViewResult
 			this.dataGrid1.Size = new System.Drawing.Size(664, 232);
 			this.dataGrid1.TabIndex = 0;
 			this.dataGrid1.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {
-            this.TableStyles});
+            this.dataGridTableStyle1});
 			// 
 			// dataViewVfpSPData
 			// 
@@ -154,10 +154,10 @@ namespace ViewResult
 			this.dataViewVfpSPData.AllowNew = false;
 			this.dataViewVfpSPData.Table = this.dataSetVfpSPData._Table;
 			// 
-			// TableStyles
+			// dataGridTableStyle1
 			// 
-			this.TableStyles.DataGrid = this.dataGrid1;
-			this.TableStyles.GridColumnStyles.AddRange(new System.Windows.Forms.DataGridColumnStyle[] {
+			this.dataGridTableStyle1.DataGrid = this.dataGrid1;
+			this.dataGridTableStyle1.GridColumnStyles.AddRange(new System.Windows.Forms.DataGridColumnStyle[] {
             this.dataGridTextBoxColumn1_test_id,
             this.dataGridTextBoxColumn2_url_id,
             this.dataGridTextBoxColumn3_url,
@@ -171,8 +171,8 @@ namespace ViewResult
             this.dataGridBoolColumn11_redirected,
             this.dataGridTextBoxColumn12_respurl,
             this.dataGridTextBoxColumn13_ips});
-			this.TableStyles.HeaderForeColor = System.Drawing.SystemColors.ControlText;
-			this.TableStyles.MappingName = "Table";
+			this.dataGridTableStyle1.HeaderForeColor = System.Drawing.SystemColors.ControlText;
+			this.dataGridTableStyle1.MappingName = "Table";
 			// 
 			// dataGridTextBoxColumn1_test_id
 			// 
